@@ -1,9 +1,11 @@
+using System.ComponentModel;
+
 namespace PDFCombiner.Models
 {
 	/// <summary>
 	/// One input PDF with the page range and rotation chosen for merging.
 	/// </summary>
-	public interface IPdfFile
+	public interface IPdfFile : INotifyPropertyChanged
 	{
 		string FilePath { get; }
 		string FileName { get; }

@@ -85,7 +85,7 @@ namespace PDFCombiner.Models
         /// </summary>
         private IEnumerable<IPdfFile> CreateNewListWithSelectedItemsMovedUp(IList<IPdfFile> listToReorder)
         {
-            if (listToReorder.Count == 1)
+            if (listToReorder.Count <= 1)
             {
                 return new List<IPdfFile>(listToReorder);
             }

@@ -78,5 +78,10 @@ namespace PDFCombiner.Views
             ((PdfFileViewModel)layoutGrid.DataContext).MoveUp();
             dg_pdfFiles.Items.Refresh();
         }
+
+        private void Btn_About_OnClick(object sender, RoutedEventArgs e)
+        {
+            new AboutWindowView { Owner = this }.ShowDialog();
+        }
     }
 }
