@@ -72,6 +72,8 @@ namespace PDFCombiner
                     }
                 }
             });
+            // A background thread ends with the app, taking an open update dialog with it.
+            thread.IsBackground = true;
             thread.Start();
 
             // Must be registered before the App is created, because App loads XAML that references

@@ -91,11 +91,12 @@ namespace PDFCombiner.Common
         private static string GetHardwareInformation(string wmiClass, string wmiProperty)
         {
             string result = string.Empty;
-            ManagementClass mc = new ManagementClass(wmiClass);
-            var moc = mc.GetInstances();
+            using var mc = new ManagementClass(wmiClass);
+            using var moc = mc.GetInstances();
             // Takes the first instance with a non-null value. A null property throws in ToString,
             // and the catch skips that instance. With no instances, the result is an empty string.
             foreach (ManagementObject mo in moc)
+            using (mo)
             {
                 if (result == string.Empty)
                 {
@@ -113,9 +114,10 @@ namespace PDFCombiner.Common
         private static string GetHardwareInformation(string wmiClass, string wmiProperty, string wmiMustBeTrue)
         {
             string result = string.Empty;
-            ManagementClass mc = new ManagementClass(wmiClass);
-            var moc = mc.GetInstances();
+            using var mc = new ManagementClass(wmiClass);
+            using var moc = mc.GetInstances();
             foreach (ManagementObject mo in moc)
+            using (mo)
             {
                 // Only instances whose flag property reads "True" are considered.
                 if (mo[wmiMustBeTrue].ToString() == "True")

@@ -72,6 +72,11 @@ namespace PDFCombiner.Models
 
         private void Reload(IEnumerable<IPdfFile> pdfFiles)
         {
+            // Add subscribes again, so the handlers of the cleared items are removed first.
+            foreach (var pdfFile in this)
+            {
+                pdfFile.PropertyChanged -= ReactOnPdfFileIsSelectedChange;
+            }
             Clear();
             foreach (var pdfFile in pdfFiles)
             {

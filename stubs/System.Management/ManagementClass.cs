@@ -2,14 +2,15 @@
 // here, and Mono's System.Management throws on use. Only what MachineIdGenerator calls: the Win32
 // classes it asks for answer from the facts that Linux exposes about this machine (/proc/cpuinfo,
 // the DMI data in /sys/class/dmi/id, the interfaces in /sys/class/net), null where a fact is
-// missing. Any other class has no instances.
+// missing. Any other class has no instances. Nothing here holds a handle, so Dispose releases
+// nothing.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string path;
 
@@ -18,7 +19,13 @@ namespace System.Management
             this.path = path;
         }
 
-        public List<ManagementObject> GetInstances()
+        public ManagementObjectCollection GetInstances() => new ManagementObjectCollection(Instances());
+
+        public void Dispose()
+        {
+        }
+
+        private List<ManagementObject> Instances()
         {
             switch (path)
             {
@@ -81,7 +88,18 @@ namespace System.Management
         }
     }
 
-    public class ManagementObject
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public ManagementObjectCollection(IEnumerable<ManagementObject> instances) : base(instances)
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
@@ -89,6 +107,10 @@ namespace System.Management
         {
             get => properties.TryGetValue(propertyName, out var value) ? value : null;
             set => properties[propertyName] = value;
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
