@@ -72,7 +72,7 @@ namespace PDFCombiner.Common
                 {
                     Content = new StringContent(JsonConvert.SerializeObject(request))
                 };
-                var response = Client.SendAsync(httpRequestMessage).Result;
+                Client.SendAsync(httpRequestMessage).Wait();
             }
             catch
             {
@@ -105,11 +105,11 @@ namespace PDFCombiner.Common
                 {
                     using (var isolatedFileStream = new IsolatedStorageFileStream(Resources.Resources.IsolatedStorage_MachineId, FileMode.Open, isolatedStorageFile))
                     {
-                        using (var writer = new StreamReader(isolatedFileStream))
+                        using (var reader = new StreamReader(isolatedFileStream))
                         {
                             try
                             {
-                                var result = writer.ReadLine()?.Trim();
+                                var result = reader.ReadLine()?.Trim();
                                 // A missing or blank first line counts as having no previous id.
                                 return string.IsNullOrEmpty(result) ? null : result;
                             }
