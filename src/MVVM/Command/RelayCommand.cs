@@ -39,17 +39,17 @@ namespace PDFCombiner.MVVM.Command
             {
                 if (canExecute != null)
                 {
-                    EventHandler eventHandler;
-                    EventHandler eventHandler2 = this.requerySuggestedLocal;
+                    EventHandler expectedHandler;
+                    EventHandler seenHandler = this.requerySuggestedLocal;
                     do
                     {
-                        eventHandler = eventHandler2;
-                        EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler, value);
+                        expectedHandler = seenHandler;
+                        EventHandler newHandler = (EventHandler)Delegate.Combine(expectedHandler, value);
                         // Retries until no other thread replaced the field between the read and
                         // the swap.
-                        eventHandler2 = Interlocked.CompareExchange(ref this.requerySuggestedLocal, value2, eventHandler);
+                        seenHandler = Interlocked.CompareExchange(ref this.requerySuggestedLocal, newHandler, expectedHandler);
                     }
-                    while (eventHandler2 != eventHandler);
+                    while (seenHandler != expectedHandler);
                     CommandManager.RequerySuggested += value;
                 }
             }
@@ -57,15 +57,15 @@ namespace PDFCombiner.MVVM.Command
             {
                 if (canExecute != null)
                 {
-                    EventHandler eventHandler;
-                    EventHandler eventHandler2 = this.requerySuggestedLocal;
+                    EventHandler expectedHandler;
+                    EventHandler seenHandler = this.requerySuggestedLocal;
                     do
                     {
-                        eventHandler = eventHandler2;
-                        EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler, value);
-                        eventHandler2 = Interlocked.CompareExchange(ref this.requerySuggestedLocal, value2, eventHandler);
+                        expectedHandler = seenHandler;
+                        EventHandler newHandler = (EventHandler)Delegate.Remove(expectedHandler, value);
+                        seenHandler = Interlocked.CompareExchange(ref this.requerySuggestedLocal, newHandler, expectedHandler);
                     }
-                    while (eventHandler2 != eventHandler);
+                    while (seenHandler != expectedHandler);
                     CommandManager.RequerySuggested -= value;
                 }
             }
