@@ -106,14 +106,14 @@ namespace PDFCombiner.Models
 
             // Here the second item is selected and the first is not. The pushed-down item leads
             // the rest, so it can be passed again by the next selected item.
-            var reorderedPdfPages = new List<IPdfFile>() { listToReorder[1] };
+            var reorderedPdfFiles = new List<IPdfFile>() { listToReorder[1] };
             var rest = new List<IPdfFile>() { listToReorder[0] };
             if (listToReorder.Count > 2)
             {
                 rest.AddRange(listToReorder.Skip(2).ToList());
             }
-            reorderedPdfPages.AddRange(CreateNewListWithSelectedItemsMovedUp(rest));
-            return reorderedPdfPages;
+            reorderedPdfFiles.AddRange(CreateNewListWithSelectedItemsMovedUp(rest));
+            return reorderedPdfFiles;
         }
 
         private void ReactOnPdfFileIsSelectedChange(object sender, PropertyChangedEventArgs e)

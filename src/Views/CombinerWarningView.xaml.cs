@@ -8,13 +8,13 @@ namespace PDFCombiner.Views
     /// </summary>
     public partial class CombinerWarningWindow : Window
     {
-        public CombinerWarningWindow(CombinerWarningViewModel combinerWarningModelView)
+        public CombinerWarningWindow(CombinerWarningViewModel combinerWarningViewModel)
         {
             InitializeComponent();
 
             // Set after InitializeComponent, replacing any DataContext the XAML might set, so the
             // bindings use this view model.
-            DataContext = combinerWarningModelView;
+            DataContext = combinerWarningViewModel;
         }
 
         void CloseClick(object sender, RoutedEventArgs e)

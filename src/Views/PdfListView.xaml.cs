@@ -55,9 +55,9 @@ namespace PDFCombiner.Views
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
             // The hyperlink's DataContext is the row item, so it is an IPdfFile.
-            var dataContext = (IPdfFile)((Hyperlink)(e.OriginalSource)).DataContext;
+            var pdfFile = (IPdfFile)((Hyperlink)(e.OriginalSource)).DataContext;
 
-            ((PdfFileViewModel)layoutGrid.DataContext).OpenPdfFile(dataContext);
+            ((PdfFileViewModel)layoutGrid.DataContext).OpenPdfFile(pdfFile);
         }
 
         private void Btn_Remove_OnClick(object sender, RoutedEventArgs e)
